@@ -122,12 +122,6 @@ public class Program
 		return Screen();
 	}
 
-	/// <summary>True once Quit was asked: the player ends.</summary>
-	public bool Quit
-	{
-		get { return Application.quitAsked; }
-	}
-
 	private string Screen()
 	{
 		List<string> shown = new List<string> { "t=" + Time.time.ToString(CultureInfo.InvariantCulture) };
@@ -169,7 +163,7 @@ public class Program
 	{
 		Program program = new Program();
 		string line;
-		while (!program.Quit && (line = Console.ReadLine()) != null)
+		while (!Application.quitAsked && (line = Console.ReadLine()) != null)
 		{
 			Console.WriteLine(program.Frame(line));
 		}
