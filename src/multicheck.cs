@@ -317,38 +317,38 @@ public class multicheck : MonoBehaviour
 			{
 				if (i == 0) 
 				{
-					character = GameObject.Find (model [0]).GetComponent<Animator> ();
+					character = GameObject.Find (model [i]).GetComponent<Animator> ();
 					charLook = GameObject.Find (model [i]);
 
-					Images [0].sprite = ImageList [0];
+					Images [0].sprite = ImageList [i];
 				} 
 				else if (i == 1) 
 				{
-					character = GameObject.Find (model [1]).GetComponent<Animator> ();
+					character = GameObject.Find (model [i]).GetComponent<Animator> ();
 					charLook = GameObject.Find (model [i]);
 
-					Images [0].sprite = ImageList [1];
+					Images [0].sprite = ImageList [i];
 				}
 				else if (i == 2) 
 				{
-					character = GameObject.Find (model [2]).GetComponent<Animator> ();
+					character = GameObject.Find (model [i]).GetComponent<Animator> ();
 					charLook = GameObject.Find (model [i]);
 
-					Images [0].sprite = ImageList [2];
+					Images [0].sprite = ImageList [i];
 				}
 				else if (i == 3) 
 				{
-					character = GameObject.Find (model [3]).GetComponent<Animator> ();
+					character = GameObject.Find (model [i]).GetComponent<Animator> ();
 					charLook = GameObject.Find (model [i]);
 
-					Images [0].sprite = ImageList [3];
+					Images [0].sprite = ImageList [i];
 				}
 				else if (i == 4) 
 				{
-					character = GameObject.Find (model [4]).GetComponent<Animator> ();
+					character = GameObject.Find (model [i]).GetComponent<Animator> ();
 					charLook = GameObject.Find (model [i]);
 
-					Images [0].sprite = ImageList [4];
+					Images [0].sprite = ImageList [i];
 				}
 				else if (i == 5) 
 				{
@@ -396,7 +396,7 @@ public class multicheck : MonoBehaviour
 			{
 				if (i == 0) 
 				{
-					character2 = GameObject.Find (model [0]).GetComponent<Animator> ();
+					character2 = GameObject.Find (model [i]).GetComponent<Animator> ();
 					charLook2 = GameObject.Find (model [i]);
 
 					Images [1].sprite = ImageList [i];
@@ -405,28 +405,28 @@ public class multicheck : MonoBehaviour
 				} 
 				else if (i == 1) 
 				{
-					character2 = GameObject.Find (model [1]).GetComponent<Animator> ();
+					character2 = GameObject.Find (model [i]).GetComponent<Animator> ();
 					charLook2 = GameObject.Find (model [i]);
 
 					Images [1].sprite = ImageList [i];
 				}
 				else if (i == 2) 
 				{
-					character2 = GameObject.Find (model [2]).GetComponent<Animator> ();
+					character2 = GameObject.Find (model [i]).GetComponent<Animator> ();
 					charLook2 = GameObject.Find (model [i]);
 
 					Images [1].sprite = ImageList [i];
 				}
 				else if (i == 3) 
 				{
-					character2 = GameObject.Find (model [3]).GetComponent<Animator> ();
+					character2 = GameObject.Find (model [i]).GetComponent<Animator> ();
 					charLook2 = GameObject.Find (model [i]);
 
 					Images [1].sprite = ImageList [i];
 				}
 				else if (i == 4) 
 				{
-					character2 = GameObject.Find (model [4]).GetComponent<Animator> ();
+					character2 = GameObject.Find (model [i]).GetComponent<Animator> ();
 					charLook2 = GameObject.Find (model [i]);
 
 					Images [1].sprite = ImageList [i];
