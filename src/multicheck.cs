@@ -628,7 +628,8 @@ public class multicheck : MonoBehaviour
 				music.Stop ();
 
 				// on is false after single-card music has started, so the health panel is shown
-				// once per approach. Setting it true also stops the music restart.
+				// once per approach. Setting it true also re-arms the single-card music for when one
+				// card is left.
 				if (on == false) 
 				{
 					panel.SetActive (true);
